@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 pg() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- psql -q "$@"; else sudo -u postgres psql -q "$@"; fi; }
 dotnet build stubs/SqlServer
 dotnet run --no-build --project stubs/SqlServer & stub=$!
-trap 'kill $stub' EXIT
+trap 'kill $stub; wait $stub || true' EXIT
 for i in $(seq 30); do (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null && break; sleep 1; done
 if [ "$1" = test ]; then
   pg -c "drop database if exists backend_test" -c "drop role if exists backend_test" \
