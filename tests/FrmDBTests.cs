@@ -11,7 +11,7 @@ using Xunit;
 
 public class FrmDBTests : System.IDisposable
 {
-  // The tests' database (tests/db.sql): tables customer and orders, view customer_orders
+  // The tests' database (tests/db.sql): tables customer and orders, view customer_orders, and in schema other a table customer_orders
   readonly frmDB form = new frmDB();
 
   public void Dispose() => form.Dispose();
@@ -55,8 +55,11 @@ public class FrmDBTests : System.IDisposable
     Assert.Equal("backend_test", Database.Text);
     Assert.Equal(new[] { "Views", "Tables" }, Database.Nodes.Cast<TreeNode>().Select(n => n.Text));
     Assert.Equal(new[] { "customer_orders" }, Database.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
-    Assert.Equal(new[] { "customer", "orders" }, Database.Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(s => s));
+    Assert.Equal(new[] { "customer", "customer_orders", "orders" }, Database.Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(s => s));
     Assert.Equal(new[] { "active", "code", "id", "joined", "name" }, Table("Tables", "customer").Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(s => s));
+    // A name in two schemas: each keeps its own columns
+    Assert.Equal(new[] { "name", "qty" }, Table("Views", "customer_orders").Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(s => s));
+    Assert.Equal(new[] { "name", "note" }, Table("Tables", "customer_orders").Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(s => s));
     var rows = Field<DataTable>("objChildTable");
     foreach (TreeNode column in Table("Tables", "customer").Nodes)
       Assert.Equal(column.Text, rows.Select("ID = " + column.Tag).Single()[1]);

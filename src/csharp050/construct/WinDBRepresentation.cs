@@ -89,8 +89,9 @@ namespace WinDBRepresentation
        DataColumn objFK = new DataColumn("FK",Type.GetType("System.Int32"));
        DataColumn objStrName = new DataColumn("Name");
        DataColumn objCatType = new DataColumn("Type");
-       objMainTable.Columns.AddRange(new DataColumn[]{objFK,objStrName,objCatType});
-       objMainTable.PrimaryKey = new DataColumn[]{objStrName};
+       DataColumn objSchema = new DataColumn("Schema");
+       objMainTable.Columns.AddRange(new DataColumn[]{objFK,objStrName,objCatType,objSchema});
+       objMainTable.PrimaryKey = new DataColumn[]{objSchema,objStrName};
 
        DataRelation rel = new DataRelation("DBTABLE", objDbID,objFK  );
        objDataSetDisplay.Relations.Add(rel);
@@ -104,10 +105,11 @@ namespace WinDBRepresentation
        objCtn.AutoIncrement = true;
        objCtn.AutoIncrementSeed = 0;
        objCtn.AutoIncrementStep = 1;
-       objChildTable.Columns.AddRange(new DataColumn[]{objMainID,objStrNameC,objCatTypeC,objBoolSelected,objCtn});
-       objChildTable.PrimaryKey = new DataColumn[]{objStrNameC,objMainID};
+       DataColumn objSchemaC = new DataColumn("Schema");
+       objChildTable.Columns.AddRange(new DataColumn[]{objMainID,objStrNameC,objCatTypeC,objBoolSelected,objCtn,objSchemaC});
+       objChildTable.PrimaryKey = new DataColumn[]{objStrNameC,objMainID,objSchemaC};
 
-       DataRelation relNext = new DataRelation("TABLECOLUMN", objStrName,objMainID );
+       DataRelation relNext = new DataRelation("TABLECOLUMN", new DataColumn[]{objSchema,objStrName},new DataColumn[]{objSchemaC,objMainID} );
        objDataSetDisplay.Relations.Add(relNext);
        
 
@@ -134,6 +136,7 @@ namespace WinDBRepresentation
         objDr[0] = objDRA[0][0].ToString();
         objDr[1] = objReader[2].ToString();
         objDr[2] = objReader[3].ToString();
+        objDr[3] = objReader[1].ToString();
         objMainTable.Rows.Add(objDr);
        }
        objCon.Close();
@@ -147,11 +150,12 @@ namespace WinDBRepresentation
        DataRow objDr1 = null;
        while(objReader.Read())
        {
-         DataRow[] objDRA = objMainTable.Select("Name = '" + objReader[2].ToString().Replace("'", "''") + "'");
+         DataRow[] objDRA = objMainTable.Select("Schema = '" + objReader[1].ToString().Replace("'", "''") + "' AND Name = '" + objReader[2].ToString().Replace("'", "''") + "'");
          objDr1 = objChildTable.NewRow();
          objDr1[0] = objDRA[0][1].ToString();
          objDr1[1] = objReader[3].ToString();
          objDr1[2] = objReader[7].ToString();
+         objDr1[5] = objReader[1].ToString();
          objChildTable.Rows.Add(objDr1);
        }
        objCon.Close();
