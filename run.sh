@@ -14,6 +14,6 @@ if [ "$1" = test ]; then
   PGPASSWORD=backend_test psql -q -h localhost -U backend_test backend_test -f tests/db.sql
   xvfb-run -a dotnet test tests
 else
-  dotnet build src/csharp050/construct
-  $([ -n "$DISPLAY" ] || echo xvfb-run -a) mono src/csharp050/construct/bin/Debug/net48/WinDBRepresentation.exe
+  dotnet build src/WinDBRepresentation
+  $([ -n "$DISPLAY" ] || echo xvfb-run -a) mono src/WinDBRepresentation/bin/Debug/net48/WinDBRepresentation.exe
 fi
