@@ -38,37 +38,37 @@ namespace WinDBRepresentation
     {
       //This piece of code would create the structure for the Database i.e. list of tables and Views.
       objDataSetDB.Tables.AddRange(new DataTable[]{objTables,objColumns});
-      DataColumn  objCatalog33         = new DataColumn("TABLE_CATALOG");
-      DataColumn  objSchema33          = new DataColumn("TABLE_SCHEMA");
-      DataColumn  objTableName33       = new DataColumn("TABLE_NAME");
+      DataColumn  objCatalog           = new DataColumn("TABLE_CATALOG");
+      DataColumn  objSchema            = new DataColumn("TABLE_SCHEMA");
+      DataColumn  objTableName         = new DataColumn("TABLE_NAME");
       DataColumn  objType              = new DataColumn("TABLE_TYPE");
-      objTables.Columns.AddRange(new DataColumn[]{objCatalog33,objSchema33, objTableName33,objType});
+      objTables.Columns.AddRange(new DataColumn[]{objCatalog,objSchema, objTableName,objType});
 
-      DataColumn  objBCatalog33        = new DataColumn("TABLE_CATALOG");
-      DataColumn  objBSchema33         = new DataColumn("TABLE_SCHEMA");
-      DataColumn  objBTableName33      = new DataColumn("TABLE_NAME");
-      DataColumn  objColumnName33      = new DataColumn("COLUMN_NAME");
-      DataColumn  objOrdinalPosition33 = new DataColumn("ORDINAL_POSITION");
-      DataColumn  objColumnDefault33   = new DataColumn("COLUMN_DEFAULT");
-      DataColumn  objIsNullable33      = new DataColumn("IS_NULLABLE");
-      DataColumn  objDataType33        = new DataColumn("DATA_TYPE");
-      DataColumn  objMaxLength33       = new DataColumn("CHARACTER_MAXIMUM_LENGTH");
-      DataColumn  objOctetLength33     = new DataColumn("CHARACTER_OCTET_LENGTH");
-      DataColumn  objPrecision33       = new DataColumn("NUMERIC_PRECISION");
-      DataColumn  objRadix33           = new DataColumn("NUMERIC_PRECISION_RADIX");
-      DataColumn  objScale33           = new DataColumn("NUMERIC_SCALE");
-      DataColumn  objPrecision22       = new DataColumn("DATETIME_PRECISION");
-      DataColumn  objCharCatalog33     = new DataColumn("CHARACTER_SET_CATALOG");
-      DataColumn  objCharSchema33      = new DataColumn("CHARACTER_SET_SCHEMA");
-      DataColumn  objCharName33        = new DataColumn("CHARACTER_SET_NAME");
-      DataColumn  objColCatalog33      = new DataColumn("COLLATION_CATALOG");
-      DataColumn  objColSchema33       = new DataColumn("COLLATION_SCHEMA");
-      DataColumn  objColName33         = new DataColumn("COLLATION_NAME");
-      DataColumn  objDatCatalog33      = new DataColumn("DOMAIN_CATALOG");
-      DataColumn  objDatSchema33       = new DataColumn("DOMAIN_SCHEMA");
-      DataColumn  objDatName33         = new DataColumn("DOMAIN_NAME");
+      DataColumn  objBCatalog          = new DataColumn("TABLE_CATALOG");
+      DataColumn  objBSchema           = new DataColumn("TABLE_SCHEMA");
+      DataColumn  objBTableName        = new DataColumn("TABLE_NAME");
+      DataColumn  objColumnName        = new DataColumn("COLUMN_NAME");
+      DataColumn  objOrdinalPosition   = new DataColumn("ORDINAL_POSITION");
+      DataColumn  objColumnDefault     = new DataColumn("COLUMN_DEFAULT");
+      DataColumn  objIsNullable        = new DataColumn("IS_NULLABLE");
+      DataColumn  objDataType          = new DataColumn("DATA_TYPE");
+      DataColumn  objMaxLength         = new DataColumn("CHARACTER_MAXIMUM_LENGTH");
+      DataColumn  objOctetLength       = new DataColumn("CHARACTER_OCTET_LENGTH");
+      DataColumn  objPrecision         = new DataColumn("NUMERIC_PRECISION");
+      DataColumn  objRadix             = new DataColumn("NUMERIC_PRECISION_RADIX");
+      DataColumn  objScale             = new DataColumn("NUMERIC_SCALE");
+      DataColumn  objDatetimePrecision = new DataColumn("DATETIME_PRECISION");
+      DataColumn  objCharCatalog       = new DataColumn("CHARACTER_SET_CATALOG");
+      DataColumn  objCharSchema        = new DataColumn("CHARACTER_SET_SCHEMA");
+      DataColumn  objCharName          = new DataColumn("CHARACTER_SET_NAME");
+      DataColumn  objCollationCatalog  = new DataColumn("COLLATION_CATALOG");
+      DataColumn  objCollationSchema   = new DataColumn("COLLATION_SCHEMA");
+      DataColumn  objCollationName     = new DataColumn("COLLATION_NAME");
+      DataColumn  objDomainCatalog     = new DataColumn("DOMAIN_CATALOG");
+      DataColumn  objDomainSchema      = new DataColumn("DOMAIN_SCHEMA");
+      DataColumn  objDomainName        = new DataColumn("DOMAIN_NAME");
       objColumns.Columns.AddRange(new DataColumn[]
-      {objBCatalog33,objBSchema33,objBTableName33,objColumnName33,objOrdinalPosition33,objColumnDefault33,objIsNullable33,objDataType33,objMaxLength33,objOctetLength33,objPrecision33,objRadix33,objScale33,objPrecision22,objCharCatalog33,objCharSchema33,objCharName33,objColCatalog33,objColSchema33,objColName33,objDatCatalog33,objDatSchema33,objDatName33});
+      {objBCatalog,objBSchema,objBTableName,objColumnName,objOrdinalPosition,objColumnDefault,objIsNullable,objDataType,objMaxLength,objOctetLength,objPrecision,objRadix,objScale,objDatetimePrecision,objCharCatalog,objCharSchema,objCharName,objCollationCatalog,objCollationSchema,objCollationName,objDomainCatalog,objDomainSchema,objDomainName});
 
        objDataSetDisplay = new System.Data.DataSet("DB");
        objDatabase       = new System.Data.DataTable("DBTable");
@@ -89,9 +89,9 @@ namespace WinDBRepresentation
        DataColumn objFK = new DataColumn("FK",Type.GetType("System.Int32"));
        DataColumn objStrName = new DataColumn("Name");
        DataColumn objCatType = new DataColumn("Type");
-       DataColumn objSchema = new DataColumn("Schema");
-       objMainTable.Columns.AddRange(new DataColumn[]{objFK,objStrName,objCatType,objSchema});
-       objMainTable.PrimaryKey = new DataColumn[]{objSchema,objStrName};
+       DataColumn objStrSchema = new DataColumn("Schema");
+       objMainTable.Columns.AddRange(new DataColumn[]{objFK,objStrName,objCatType,objStrSchema});
+       objMainTable.PrimaryKey = new DataColumn[]{objStrSchema,objStrName};
 
        DataRelation rel = new DataRelation("DBTABLE", objDbID,objFK  );
        objDataSetDisplay.Relations.Add(rel);
@@ -105,11 +105,11 @@ namespace WinDBRepresentation
        objCtn.AutoIncrement = true;
        objCtn.AutoIncrementSeed = 0;
        objCtn.AutoIncrementStep = 1;
-       DataColumn objSchemaC = new DataColumn("Schema");
-       objChildTable.Columns.AddRange(new DataColumn[]{objMainID,objStrNameC,objCatTypeC,objBoolSelected,objCtn,objSchemaC});
-       objChildTable.PrimaryKey = new DataColumn[]{objStrNameC,objMainID,objSchemaC};
+       DataColumn objStrSchemaC = new DataColumn("Schema");
+       objChildTable.Columns.AddRange(new DataColumn[]{objMainID,objStrNameC,objCatTypeC,objBoolSelected,objCtn,objStrSchemaC});
+       objChildTable.PrimaryKey = new DataColumn[]{objStrNameC,objMainID,objStrSchemaC};
 
-       DataRelation relNext = new DataRelation("TABLECOLUMN", new DataColumn[]{objSchema,objStrName},new DataColumn[]{objSchemaC,objMainID} );
+       DataRelation relNext = new DataRelation("TABLECOLUMN", new DataColumn[]{objStrSchema,objStrName},new DataColumn[]{objStrSchemaC,objMainID} );
        objDataSetDisplay.Relations.Add(relNext);
        
 
