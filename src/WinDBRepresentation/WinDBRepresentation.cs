@@ -191,28 +191,28 @@ namespace WinDBRepresentation
     private void ConstructTree(System.Data.DataSet objDataSet )
     {
       TreeNode rootNode   = null;
-      TreeNode rootNode1  = null;
-      TreeNode rootNode2  = null;
+      TreeNode viewsNode  = null;
+      TreeNode tablesNode = null;
       foreach(DataRow dr in objDataSet.Tables[0].Rows)
       {
         rootNode  = tvwDB.Nodes.Add(dr[1].ToString() );
-        rootNode1 = rootNode.Nodes.Add("Views");
-        rootNode2 = rootNode.Nodes.Add("Tables");
+        viewsNode = rootNode.Nodes.Add("Views");
+        tablesNode = rootNode.Nodes.Add("Tables");
         foreach(DataRow parent in dr.GetChildRows("DBTABLE"))
         {
-           TreeNode rootNode3 = null;
+           TreeNode tableNode = null;
            if(parent[2].ToString().ToUpper() == "VIEW")
            {
-             rootNode3 = rootNode1.Nodes.Add(parent[1].ToString() );
+             tableNode = viewsNode.Nodes.Add(parent[1].ToString() );
            }
            else if(parent[2].ToString().ToUpper() == "BASE TABLE")
            {
-             rootNode3= rootNode2.Nodes.Add(parent[1].ToString() );
+             tableNode= tablesNode.Nodes.Add(parent[1].ToString() );
            }
            foreach(DataRow childrow in parent.GetChildRows("TABLECOLUMN"))
            {
-             TreeNode rootNode31 = rootNode3.Nodes.Add(childrow[1].ToString());
-             rootNode31.Tag = childrow[4].ToString();
+             TreeNode columnNode = tableNode.Nodes.Add(childrow[1].ToString());
+             columnNode.Tag = childrow[4].ToString();
            }
        }
     }
@@ -451,12 +451,12 @@ namespace WinDBRepresentation
 
 
     //Recursion used for checking all tree nodes
-    private void PrintRecursive(TreeNode treeNode) 
+    private void CheckRecursive(TreeNode treeNode) 
 		{
       treeNode.Checked = true;
       foreach(TreeNode tn in treeNode.Nodes )
       {
-       PrintRecursive(tn);
+       CheckRecursive(tn);
       }
     }
 
@@ -466,18 +466,18 @@ namespace WinDBRepresentation
       TreeNodeCollection objNodeCollection = tvw.Nodes;
       foreach (TreeNode tn in objNodeCollection)
       {
-        PrintRecursive(tn);
+        CheckRecursive(tn);
       }
     }
 
 
     //Recursion used for Unchecking all nodes
-    private void PrintRecursiveU(TreeNode treeNode) 
+    private void UnCheckRecursive(TreeNode treeNode) 
 		{
       treeNode.Checked = false;
       foreach(TreeNode tn in treeNode.Nodes )
       {
-        PrintRecursiveU(tn);
+        UnCheckRecursive(tn);
       }
     }
     //calling the recursion for Unchecking
@@ -486,7 +486,7 @@ namespace WinDBRepresentation
       TreeNodeCollection objNodeCollection = tvw.Nodes;
       foreach (TreeNode tn in objNodeCollection)
       {
-        PrintRecursiveU(tn);
+        UnCheckRecursive(tn);
       }
     }
 
