@@ -346,9 +346,8 @@ namespace WinDBRepresentation
           objBuilder.Append("using System;\n \n namespace "+ dr[1].ToString().Replace(" ","") 
             + "." +  parent[1].ToString().Replace(" ","") +"\n{\n");
           bool blnFound = false;
-          foreach(DataRow r in parent.GetChildRows("TABLECOLUMN"))
+          foreach(DataRow dtrw in parent.GetChildRows("TABLECOLUMN"))
           {
-            DataRow dtrw = r;
             if((bool)dtrw[3])
             {
              blnFound = true;
@@ -365,9 +364,8 @@ namespace WinDBRepresentation
             //Generating Fields
             objBuilder.Append("\n\t\t#region private FIELDS\n");
             
-            foreach(DataRow child in parent.GetChildRows("TABLECOLUMN"))
+            foreach(DataRow dtrw in parent.GetChildRows("TABLECOLUMN"))
             {
-              DataRow dtrw = child;
               if((bool)dtrw[3])
                 objBuilder.Append(this.GenerateField(dtrw[1].ToString(),this.GetDataType(dtrw[2].ToString()) ) );
             }
@@ -375,9 +373,8 @@ namespace WinDBRepresentation
 
             //Generating Properties
             objBuilder.Append("\n\n\n\t\t#region public Properties\n\n");
-            foreach(DataRow child in parent.GetChildRows("TABLECOLUMN"))
+            foreach(DataRow dtrw in parent.GetChildRows("TABLECOLUMN"))
             {
-              DataRow dtrw = child;
               if((bool)dtrw[3])
                 objBuilder.Append(this.GenerateProperty(dtrw[1].ToString(),this.GetDataType(dtrw[2].ToString())));
             }
@@ -463,8 +460,7 @@ namespace WinDBRepresentation
     //Calling the recursion
     private void CallRecursiveForCheck(TreeView tvw)
 		{  
-      TreeNodeCollection objNodeCollection = tvw.Nodes;
-      foreach (TreeNode tn in objNodeCollection)
+      foreach (TreeNode tn in tvw.Nodes)
       {
         CheckRecursive(tn);
       }
@@ -483,8 +479,7 @@ namespace WinDBRepresentation
     //calling the recursion for Unchecking
     private void CallRecursiveForUnCheck(TreeView tvw)
 		{  
-      TreeNodeCollection objNodeCollection = tvw.Nodes;
-      foreach (TreeNode tn in objNodeCollection)
+      foreach (TreeNode tn in tvw.Nodes)
       {
         UnCheckRecursive(tn);
       }
